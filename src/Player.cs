@@ -408,6 +408,10 @@ public class Player : Actor, ISkinChangeListener
             {
                 Die(collision.relativeVelocity);
             }
+            else
+            {
+                UseShield();
+            }
         }
     }
 

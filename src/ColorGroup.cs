@@ -1,0 +1,9 @@
+public enum ColorGroup
+{
+    Yellow,
+    Magenta,
+    Turquoise,
+    Red,
+    Green,
+    Blue
+}

@@ -1,0 +1,4 @@
+public interface ISkinChangeListener
+{
+    void UpdateSkin(Skin skin);
+}

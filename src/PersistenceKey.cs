@@ -1,0 +1,13 @@
+public enum PersistenceKey
+{
+    FSShownCount,
+    LevelNo,
+    Coins,
+    SoundOn,
+    HapticOn,
+    SkinIndex,
+    ExtraLifeCount,
+    MaxServeCount,
+    CheatDeathCount,
+    TeleportCount
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class SocialController
+{
+    public static void ShowLeaderboardUI()
+    {
+        Social.ShowLeaderboardUI();
+    }
+}

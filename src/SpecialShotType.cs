@@ -1,0 +1,10 @@
+public enum SpecialShotType
+{
+    EnergyShot,
+    EagleShot,
+    DrillShot,
+    PerfectRicochetShot,
+    PowerShot,
+    DragonShot,
+    DancingDragonShot
+}

@@ -1,0 +1,5 @@
+public enum SwipeDirection
+{
+    Left,
+    Right
+}
