@@ -518,16 +518,16 @@ public class Player : Actor, ISkinChangeListener
             }
         };
 
-        ParticleSystem.MinMaxGradient color2 = new ParticleSystem.MinMaxGradient(gradient)
+        ParticleSystem.MinMaxGradient particleGradient = new ParticleSystem.MinMaxGradient(gradient)
         {
             mode = ParticleSystemGradientMode.RandomColor
         };
 
         ParticleSystem.MainModule shieldMain = shieldParticles.main;
-        shieldMain.startColor = color2;
+        shieldMain.startColor = particleGradient;
 
         ParticleSystem.MainModule shieldBurstMain = shieldBurstParticles.main;
-        shieldBurstMain.startColor = color2;
+        shieldBurstMain.startColor = particleGradient;
     }
 
     public void UpdateSpecialShotState(SpecialShotType specialShotType)

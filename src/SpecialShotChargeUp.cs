@@ -42,16 +42,16 @@ public class SpecialShotChargeUp : MonoBehaviour
             }
         };
 
-        ParticleSystem.MinMaxGradient color2 = new ParticleSystem.MinMaxGradient(gradient)
+        ParticleSystem.MinMaxGradient particleGradient = new ParticleSystem.MinMaxGradient(gradient)
         {
             mode = ParticleSystemGradientMode.RandomColor
         };
 
         ParticleSystem.MainModule collectMain = collectParticles.main;
-        collectMain.startColor = color2;
+        collectMain.startColor = particleGradient;
 
         ParticleSystem.MainModule idleMain = idleParticles.main;
-        idleMain.startColor = color2;
+        idleMain.startColor = particleGradient;
     }
 
     private void Start()
