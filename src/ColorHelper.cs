@@ -68,8 +68,8 @@ public static class ColorHelper {
     {
         get
         {
-            Color alternativeColor = ColorManager.Instance.PlayerColor;
-            ColorGroup colorGroup = alternativeColor.GetColorGroup();
+            Color playerColor = ColorManager.Instance.PlayerColor;
+            ColorGroup colorGroup = playerColor.GetColorGroup();
             return colorGroup == ColorGroup.Yellow || colorGroup == ColorGroup.Magenta ? AlternateCoinColor : CoinColor;
         }
     }
@@ -78,8 +78,8 @@ public static class ColorHelper {
     {
         get
         {
-            Color alternativeColor = ColorManager.Instance.enemyColor;
-            ColorGroup colorGroup = alternativeColor.GetColorGroup();
+            Color enemyColor = ColorManager.Instance.enemyColor;
+            ColorGroup colorGroup = enemyColor.GetColorGroup();
             return colorGroup == ColorGroup.Yellow || colorGroup == ColorGroup.Magenta ? AlternateCoinColor : CoinColor;
         }
     }
