@@ -631,16 +631,16 @@ public class MainUI : MonoBehaviour, ISkinChangeListener
         CanvasHelper.DoPop(bossMessageElements, true);
         
         audioManager.PlayButton(0);
-        Invoke(nameof(PlayerButtonHigh), 0.1f);
-        Invoke(nameof(PlayerButtonHigher), 0.2f);
+        Invoke(nameof(PlayButtonHigh), 0.1f);
+        Invoke(nameof(PlayButtonHigher), 0.2f);
     }
 
-    private void PlayerButtonHigh()
+    private void PlayButtonHigh()
     {
         audioManager.PlayButton(-1);
     }
     
-    private void PlayerButtonHigher()
+    private void PlayButtonHigher()
     {
         audioManager.PlayButton(1);
     }
