@@ -468,7 +468,7 @@ public class MainUI : MonoBehaviour, ISkinChangeListener
         int allUpgradeCount = 63;
         int boughtUpgradeCount = Mathf.Min(gameManager.LevelNo-1, allUpgradeCount);
 
-        upgradesProgressText.text = boughtUpgradeCount + " / " + allUpgradeCount; ;
+        upgradesProgressText.text = boughtUpgradeCount + " / " + allUpgradeCount;
         
         float upgradesProgress = (float)boughtUpgradeCount / allUpgradeCount;
         upgradesProgressImage.fillAmount = upgradesProgress;
@@ -854,15 +854,13 @@ public class MainUI : MonoBehaviour, ISkinChangeListener
         trickShotImage.color = fgColor;
 
         // Animate
-        Color targetColor = fgColor;
-        
-        swipeMessageText.DOColor(targetColor, 0.3f * durationMultiplier)
+        swipeMessageText.DOColor(fgColor, 0.3f * durationMultiplier)
             .SetDelay(0.3f * durationMultiplier);
         
-        swipeHandImage.DOColor(targetColor, 0.3f * durationMultiplier)
+        swipeHandImage.DOColor(fgColor, 0.3f * durationMultiplier)
             .SetDelay(0.3f * durationMultiplier);
         
-        swipeHandTrail.DOColor(targetColor, 0.3f * durationMultiplier)
+        swipeHandTrail.DOColor(fgColor, 0.3f * durationMultiplier)
             .SetDelay(0.3f * durationMultiplier);
 
         if (swipeMessageAnimationSequence != null)

@@ -110,15 +110,14 @@ public class Player : Actor, ISkinChangeListener
             );
 
             float xAcceleration = xVelocity - oldXVelocity;
-            float maxAcceleration = maxXAcceleration;
 
-            if (xAcceleration > maxAcceleration)
+            if (xAcceleration > maxXAcceleration)
             {
-                xVelocity = oldXVelocity + maxAcceleration;
+                xVelocity = oldXVelocity + maxXAcceleration;
             }
-            else if (xAcceleration < -maxAcceleration)
+            else if (xAcceleration < -maxXAcceleration)
             {
-                xVelocity = oldXVelocity - maxAcceleration;
+                xVelocity = oldXVelocity - maxXAcceleration;
             }
         }
         else
